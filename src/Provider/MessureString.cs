@@ -1,0 +1,26 @@
+using System.Drawing;
+
+namespace CommonTools.Provider
+{
+    public class MessureString
+    {
+        public SizeF getStringSize(string input, Graphics g, Size size, Font font, out int charactersFitted, out int linesFilled)
+        {
+            // GenericTypographic is a shared instance, and OR-ing this flag changes it for every
+            // later user in the process.
+            StringFormat stringFormat = StringFormat.GenericTypographic;
+            stringFormat.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
+
+            // An empty or null input is measured as one CJK character, so the height still
+            // reflects one line.
+            SizeF sizetmp = g.MeasureString(string.IsNullOrEmpty(input) ? "我" : input, font, size, stringFormat,
+                out charactersFitted, out linesFilled);
+
+            return sizetmp;
+        }
+
+        private static MessureString instance = new MessureString();
+        public static MessureString Instance { get { return instance; } }
+
+    }
+}

@@ -8,6 +8,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
 using MyLog;
+using Log4 = MyLog.Log4;
 
 
 namespace CommonTools
@@ -156,6 +157,7 @@ namespace CommonTools
             #region 模糊音
             relations.Add(new IniModels(AllSections.fuzzy_p, new KeyValuePair<string, string>(AllKeys.p_polyponySwitch, "0"),
                                                            new KeyValuePair<string, string>(AllKeys.p_totalSwitch, "1"))); 
+            initFuzzyConfig();
             #endregion
 
             #region 自学习

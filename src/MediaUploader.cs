@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using MyLog;
+using Log4 = MyLog.Log4;
 
 namespace CommonTools
 {

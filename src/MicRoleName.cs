@@ -4,6 +4,7 @@ using System.Text;
 using CommonTools.Model;
 using System.IO;
 using MyLog;
+using Log4 = MyLog.Log4;
 
 
 namespace CommonTools

@@ -3,6 +3,7 @@ using System.Text;
 using Ude;
 using System.IO;
 using MyLog;
+using Log4 = MyLog.Log4;
 using MyLog.Log4;
 
 namespace CommonTools.Provider

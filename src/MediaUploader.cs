@@ -130,6 +130,7 @@ namespace CommonTools
             this.jsonContentPath = jsonFile;
             this.soundPath =getSoundPath();
             currentClientType = CommonTools.Provider.ClientLogger.CurrentLogType;
+            CurrentStartBy = ConfigSetting.StartBy;
         }
         /// <summary>
         /// 该方法中有具体逻辑
@@ -324,7 +325,7 @@ namespace CommonTools
                 // gives 95.7, sent later as 95.
                 timeLen =(textFileInfo.LastWriteTime- textFileInfo.CreationTime).TotalSeconds ;
                 string compressedFileName = Path.GetFileNameWithoutExtension(this.txtContentPath);
-                // CurrentStartBy is never assigned here, so this comparison decides between the
+                // CurrentStartBy, set from ConfigSetting.StartBy in setTxtFile, decides between the
                 // .twa and .tsa extension.
                 if(CurrentStartBy ==ClientType.AddIn)
                 {

@@ -158,15 +158,8 @@ static int findSection(IniFile *ini, const char *section)
 static int sectionEnd(IniFile *ini, int header)
 {
     int end = header + 1;
-    while (end < ini->count)
+    while (end < ini->count && ini->lines[end][strspn(ini->lines[end], " \t")] != '[')
     {
-        char *copy = strdup(ini->lines[end]);
-        int isHeader = trim(copy)[0] == '[';
-        free(copy);
-        if (isHeader)
-        {
-            break;
-        }
         end++;
     }
     return end;
@@ -231,13 +224,15 @@ unsigned int GetPrivateProfileString(const char *section, const char *key, const
     char *path = unixPath(fileName);
     IniFile ini = readIni(path);
     char *copy = NULL;
+    char *value;
     const char *result = defaultValue == NULL ? "" : defaultValue;
     int header = section == NULL || key == NULL ? -1 : findSection(&ini, section);
     int line = header < 0 ? -1 : findKey(&ini, header, key);
     if (line >= 0)
     {
         copy = strdup(ini.lines[line]);
-        splitLine(copy, (char **)&result);
+        splitLine(copy, &value);
+        result = value;
     }
     int length = copyCut(buffer, result, (int)size);
     free(copy);
@@ -292,7 +287,7 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
             {
                 /* After the section's last line that is not blank. */
                 int end = sectionEnd(&ini, header);
-                while (end > header + 1 && trim(ini.lines[end - 1])[0] == '\0')
+                while (end > header + 1 && ini.lines[end - 1][strspn(ini.lines[end - 1], " \t")] == '\0')
                 {
                     end--;
                 }

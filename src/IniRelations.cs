@@ -79,6 +79,9 @@ namespace CommonTools
             #region 声音设置
             relations.Add(new IniModels(AllSections.soundSetting_d, new KeyValuePair<string, string>(AllKeys.d_soundPath, PathProvider.Instance.getAsrServiceDefaultSoundPath())));
             #endregion
+            #region 音量设置
+            relations.Add(new IniModels(AllSections.volumeSetting_h, new KeyValuePair<string, string>(AllKeys.h_commonMinVolume, InicofigHelper.VolumeDefult)));
+            #endregion
             #region 引擎类型 
             relations.Add(new IniModels(AllSections.engineKinds_e, new KeyValuePair<string, string>(AllKeys.e_allEngineCode, "0"),
                                                                   new KeyValuePair<string, string>(AllKeys.e_allEngineName, "汉语")));

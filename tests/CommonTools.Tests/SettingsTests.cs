@@ -90,6 +90,7 @@ namespace CommonTools.Tests
             InicofigHelper.WriteIniKeys(AllSections.fuzzy_p, "ang", "1", iniPath);
             InicofigHelper.WriteIniKeys(AllSections.xunfei_w, AllKeys.w_xunfeiMicNum, "2", iniPath);
             InicofigHelper.WriteIniKeys(AllSections.xunfei_w, "1" + AllKeys.w_xunfeiMicName, "主持人", iniPath);
+            InicofigHelper.WriteIniKeys(AllSections.volumeSetting_h, AllKeys.h_commonMinVolume, "35", iniPath);
             IniRelations.init(iniPath);
 
             var engines = GetConfigHelper.getEngineSelect();
@@ -101,6 +102,7 @@ namespace CommonTools.Tests
             Assert.Equal(8, GetConfigHelper.GetAllAsioMacName().Count);
             Assert.Equal("麦8", GetConfigHelper.GetAllAsioMacName()[7]);
             Assert.Equal(new object[] { "主持人", "麦2" }, GetConfigHelper.GetAllXunfeiMicName().ToArray());
+            Assert.Equal("35", GetConfigHelper.GetVolumeSetting());
         }
 
         [Fact]

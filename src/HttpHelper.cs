@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -31,9 +32,9 @@ namespace CommonTools
                 StringBuilder stringBuilder = new StringBuilder();
                 foreach (KeyValuePair<string, string> keyValuePair in dictionary)
                 {
-                    // Keys and values are appended exactly as given. For example, {a:1, b:2}
-                    // becomes "a=1&b=2&" before the trim below.
-                    stringBuilder.Append(string.Format("{0}={1}&", keyValuePair.Key, keyValuePair.Value));
+                    // Keys and values are URL-encoded. For example, {a:1, b:"x&y"} becomes
+                    // "a=1&b=x%26y&" before the trim below.
+                    stringBuilder.Append(string.Format("{0}={1}&", WebUtility.UrlEncode(keyValuePair.Key), WebUtility.UrlEncode(keyValuePair.Value)));
                 }
                 // An empty dictionary leaves the builder empty, so the guard skips the trim and
                 // the body sent is "".
@@ -111,10 +112,10 @@ namespace CommonTools
                         case HttpType.PUT:
                             {
                                 HttpContent httpContent = new StringContent(data);
-                                httpContent.Headers.ContentType.CharSet = "utf-8";
-                                // This assigns a new header object that holds only contentType,
-                                // replacing the header edited on the line above.
+                                // The header is replaced with contentType, and the utf-8 charset
+                                // is set on the new header.
                                 httpContent.Headers.ContentType = new MediaTypeHeaderValue(contentType);
+                                httpContent.Headers.ContentType.CharSet = "utf-8";
                                 httpResponseMessage = await client.PutAsync(url, httpContent);
                             }
                             break;
@@ -129,8 +130,8 @@ namespace CommonTools
                         case HttpType.POST:
                             {
                                 HttpContent httpContent = new StringContent(data);
-                                httpContent.Headers.ContentType.CharSet = "utf-8";
                                 httpContent.Headers.ContentType = new MediaTypeHeaderValue(contentType);
+                                httpContent.Headers.ContentType.CharSet = "utf-8";
                                 httpResponseMessage = await client.PostAsync(url, httpContent);
                             }
                             break;

@@ -97,8 +97,8 @@ namespace CommonTools
             #endregion 
             #region 串口参数设置  
             // The serialPortSetting_i section is added twice, here and again for i_switch below.
-            // getIniModelBySec and writeValueBySecKey take the first match only, so i_switch
-            // cannot be reached through a section lookup.
+            // getIniModelBySec takes the first match only, while getValueBySecKey and the writes
+            // by section take the model that holds the key.
             relations.Add(new IniModels(AllSections.serialPortSetting_i, new KeyValuePair<string, string>(AllKeys.i_microphoneMarkBit, "26"),
                                                                   new KeyValuePair<string, string>(AllKeys.i_baudRate, "9600"),
                                                                   new KeyValuePair<string, string>(AllKeys.i_dataLength, "11"),
@@ -298,7 +298,7 @@ namespace CommonTools
         /// <summary>
         /// Divides 360 degrees evenly among the microphones using integer division. With count 3
         /// the ranges are "0,120", "120,240" and "240,360". With count 7, coll is 51, so the last
-        /// range ends at 357. A count of 0 throws DivideByZeroException.
+        /// range ends at 357. A count of 0 adds no ranges.
         /// </summary>
         public static void initAngleMic(int count = -1)
         {
@@ -309,7 +309,7 @@ namespace CommonTools
             }
 
             // A count of -1 means the count is read from the config.
-            int coll = 360 / count;
+            int coll = count == 0 ? 0 : 360 / count;
 
             for (int i = 1; i <= count; i++)
             {
@@ -462,7 +462,7 @@ namespace CommonTools
         /// <param name="value"></param>
         public static void writeTempValueBySecKey(string section, string key, string value)
         {
-            var targetModel = relations.FirstOrDefault(a => a.section == section);
+            var targetModel = relations.FirstOrDefault(a => a.section == section && a.keyValues.ContainsKey(key)) ?? relations.FirstOrDefault(a => a.section == section);
             if (targetModel == null)
             {
                 Log4.Log.Error("section " + section + "不存在，无法写入。");
@@ -478,7 +478,7 @@ namespace CommonTools
         /// <param name="value"></param>
         public static void writeValueBySecKey(string section, string key, string value)
         {
-            var targetModel = relations.FirstOrDefault(a => a.section == section);
+            var targetModel = relations.FirstOrDefault(a => a.section == section && a.keyValues.ContainsKey(key)) ?? relations.FirstOrDefault(a => a.section == section);
             if (targetModel == null)
             {
                 Log4.Log.Error("section " + section + "不存在，无法写入。");

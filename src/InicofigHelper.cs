@@ -299,12 +299,12 @@ namespace CommonTools
                 path= InicofigHelper.configPath;
             }
             int length = path.LastIndexOf('\\');
-            if (length == path.Length)
+            if (length == path.Length - 1)
             {
                 path = path.Remove(length);
                 length = path.LastIndexOf('\\');
             }
-            string dicName = path.Substring(0, length);
+            string dicName = length < 0 ? "" : path.Substring(0, length);
             if(string.IsNullOrEmpty(dicName))
             {
                 dicName = configDirectory;

@@ -344,7 +344,7 @@ namespace CommonTools
             
             // Returns an empty path when the sound files stayed locked, and the upload is then
             // abandoned.
-            if(times>=maxWait)
+            if(times>maxWait)
             {
                 return "";
             }
@@ -364,19 +364,26 @@ namespace CommonTools
                 
                 // Old .txt and .json entries are read and put in front of the new local files,
                 // then dropped. The same entry names are reused, so the archive holds one merged
-                // copy of each.
+                // copy of each. When a local file cannot take the old text, the update is dropped,
+                // the archive stays as it was and the upload is abandoned.
                 for (int i = 0; i < zipFile.Count; i++)
                 {    
                     if (Path.GetExtension(zipFile[i].Name) == txtFileExtention)
                     {
-                        appendTxtFileTop(this.txtContentPath, zipFile.GetInputStream(i));
+                        if (!appendTxtFileTop(this.txtContentPath, zipFile.GetInputStream(i)))
+                        {
+                            return "";
+                        }
                         soundFileName = zipFile[i].Name;
                         //2  删除旧文件
                         zipFile.Delete(zipFile[i]);                        
                     }
                     if (Path.GetExtension(zipFile[i].Name) == jsonFileExtention)
                     {
-                        appendTxtFileTop(this.jsonContentPath, zipFile.GetInputStream(i));
+                        if (!appendTxtFileTop(this.jsonContentPath, zipFile.GetInputStream(i)))
+                        {
+                            return "";
+                        }
                         textFileName = zipFile[i].Name;
                         //2  删除旧文件
                         zipFile.Delete(zipFile[i]);
@@ -502,7 +509,18 @@ namespace CommonTools
                     return "";
                 }
                 //压缩的文件列表
-                string compressedFile = zipAllFiles(fileUuid, compressAsrFile);
+                string compressedFile;
+                try
+                {
+                    compressedFile = zipAllFiles(fileUuid, compressAsrFile);
+                }
+                catch (Exception ex)
+                {
+                    // A zip or delete that throws is logged and ends the upload like any other
+                    // failure.
+                    Log4.Log.Error(ex.ToString());
+                    return "";
+                }
                 if(string.IsNullOrWhiteSpace(compressedFile))
                 {
                     return "";

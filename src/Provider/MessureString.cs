@@ -6,9 +6,8 @@ namespace CommonTools.Provider
     {
         public SizeF getStringSize(string input, Graphics g, Size size, Font font, out int charactersFitted, out int linesFilled)
         {
-            // GenericTypographic is a shared instance, and OR-ing this flag changes it for every
-            // later user in the process.
-            StringFormat stringFormat = StringFormat.GenericTypographic;
+            // GenericTypographic is a shared instance, so the flag is set on a copy of it.
+            StringFormat stringFormat = (StringFormat)StringFormat.GenericTypographic.Clone();
             stringFormat.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
 
             // An empty or null input is measured as one CJK character, so the height still

@@ -94,18 +94,18 @@ namespace CommonTools.Tests
             Assert.Equal(HttpStatusCode.OK, get.code);
             Assert.Equal("GET \n", get.message);
             Assert.Equal("DELETE \n", delete.message);
-            Assert.Equal("POST application/json\n{\"a\":\"庭\"}", post.message);
-            Assert.Equal("PUT application/json\n{\"a\":2}", put.message);
+            Assert.Equal("POST application/json; charset=utf-8\n{\"a\":\"庭\"}", post.message);
+            Assert.Equal("PUT application/json; charset=utf-8\n{\"a\":2}", put.message);
         }
 
         [Fact]
         public async Task FormPostJoinsTheFields()
         {
-            var form = new Dictionary<string, string> { { "a", "1" }, { "b", "2" } };
+            var form = new Dictionary<string, string> { { "a", "1" }, { "b", "x&y=z+庭" } };
 
             HttpResponse response = await HttpHelper.PostHttpRequestDictory(url, form);
 
-            Assert.Equal("POST application/x-www-form-urlencoded\na=1&b=2", response.message);
+            Assert.Equal("POST application/x-www-form-urlencoded; charset=utf-8\na=1&b=x%26y%3Dz%2B%E5%BA%AD", response.message);
         }
 
         [Fact]

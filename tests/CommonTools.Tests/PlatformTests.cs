@@ -163,6 +163,18 @@ namespace CommonTools.Tests
                 Assert.NotNull(zip.GetEntry("2.mp3"));
                 Assert.Equal("第一段第二段", reader.ReadToEnd());
             }
+
+            // The client still reads the transcript, so the merge cannot write it.
+            Record(folder, "第三段", "3.mp3");
+            using (File.Open(Path.Combine(folder, "meeting.txt"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Equal("", Upload(uuid));
+            }
+            using (ZipFile zip = new ZipFile(archive))
+            using (StreamReader reader = new StreamReader(zip.GetInputStream(zip.GetEntry("meeting.txt"))))
+            {
+                Assert.Equal("第一段第二段", reader.ReadToEnd());
+            }
         }
 
         [Fact]

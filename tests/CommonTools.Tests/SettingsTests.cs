@@ -52,6 +52,13 @@ namespace CommonTools.Tests
             IniRelations.saveConfig();
             IniRelations.init(iniPath);
             Assert.Equal("saved", IniRelations.getValueBySecKey(AllSections.about_s, AllKeys.s_courInfo));
+
+            // 串口设置 and 模糊音设置 each stand twice in the table.
+            IniRelations.writeValueBySecKey(AllSections.serialPortSetting_i, AllKeys.i_switch, "1");
+            IniRelations.writeValueBySecKey(AllSections.fuzzy_p, "Z", "1");
+            IniRelations.saveConfig();
+            Assert.Equal("1", FileValue(AllSections.serialPortSetting_i, AllKeys.i_switch, iniPath));
+            Assert.Equal("1", IniRelations.getValueByKey("Z"));
         }
 
         [Fact]
@@ -108,7 +115,7 @@ namespace CommonTools.Tests
         [Fact]
         public void AngleMicrophonesShareTheCircle()
         {
-            TestConfig.Init();
+            string iniPath = TestConfig.Init();
 
             InicofigHelper.DeleteSection(AllSections.angleMic_v);
             IniRelations.initAngleMic(3);
@@ -116,6 +123,10 @@ namespace CommonTools.Tests
             Assert.Equal("0,120", GetConfigHelper.GetAngleMicAngle(1));
             Assert.Equal("120,240", GetConfigHelper.GetAngleMicAngle(2));
             Assert.Equal("240,360", GetConfigHelper.GetAngleMicAngle(3));
+
+            InicofigHelper.WriteIniKeys(AllSections.angleMic_v, AllKeys.v_angleMicCount, "0", iniPath);
+            IniRelations.init(iniPath);
+            Assert.Empty(GetConfigHelper.GetAllAngleMicName());
         }
 
         [Fact]

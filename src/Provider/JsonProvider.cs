@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace CommonTools .Provider
+namespace CommonTools.Provider
 {
     public class JsonProvider
     {

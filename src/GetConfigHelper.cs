@@ -181,8 +181,8 @@ namespace CommonTools
 			foreach (string item in AllKeys.p_FuzzyMap.Keys)
 			{
 
-				string key = IniRelations.getValueBySecKey(AllSections.fuzzy_p, item);
-				dic.Add(item, key);
+				string value = IniRelations.getValueBySecKey(AllSections.fuzzy_p, item);
+				dic.Add(item, value);
 			}
 			return dic;
 		}
@@ -232,8 +232,8 @@ namespace CommonTools
 		/// <returns></returns>
 		public static int GetAngleMicCount()
 		{
-			string flag = IniRelations.getValueBySecKey(AllSections.angleMic_v, AllKeys.v_angleMicCount);
-			return Convert.ToInt32(flag);
+			string count = IniRelations.getValueBySecKey(AllSections.angleMic_v, AllKeys.v_angleMicCount);
+			return Convert.ToInt32(count);
 		}
 
 		/// <summary>
@@ -266,9 +266,9 @@ namespace CommonTools
 		{
 			// The key index runs from 1 to the configured count inclusive, so a count of 0 or less
 			// gives an empty list.
-			int index = Convert.ToInt32(IniRelations.getValueBySecKey(AllSections.xunfei_w, AllKeys.w_xunfeiMicNum));
+			int count = Convert.ToInt32(IniRelations.getValueBySecKey(AllSections.xunfei_w, AllKeys.w_xunfeiMicNum));
 			ArrayList arrayList = new ArrayList();
-			for (int i = 1; i <= index; i++)
+			for (int i = 1; i <= count; i++)
 			{
 				arrayList.Add(IniRelations.getValueBySecKey(AllSections.xunfei_w, i + AllKeys.w_xunfeiMicName));
 			}
@@ -281,11 +281,11 @@ namespace CommonTools
 		/// <returns></returns>
 		public static ArrayList GetAllAngleMicName()
 		{
-			int result = GetAngleMicCount();
+			int count = GetAngleMicCount();
 			ArrayList arrayList = new ArrayList();
 			// Angle mic names are read with 1-based indexes, matching the keys GetAngleMicName
 			// builds as index + v_angleMicName.
-			for (int i = 1; i <= result; i++)
+			for (int i = 1; i <= count; i++)
 			{
 				arrayList.Add(GetAngleMicName(i));
 			}
@@ -556,8 +556,8 @@ namespace CommonTools
 
 		public static string GetRemoteServiceType()
 		{
-			string ip = InicofigHelper.ReadIniKeys("ASR服务设置", "客户端种类", InicofigHelper.remoteServer);
-			return ip;
+			string clientType = InicofigHelper.ReadIniKeys("ASR服务设置", "客户端种类", InicofigHelper.remoteServer);
+			return clientType;
 		}
 
 		public static bool SwitchRemote()

@@ -98,13 +98,13 @@ namespace CommonTools
             keyValues = readValues;
         }
 
-        private void CopyDoubleMap(Dictionary<string, string> sourceMap, Dictionary<string, string> targeMap)
+        private void CopyDoubleMap(Dictionary<string, string> sourceMap, Dictionary<string, string> targetMap)
         {
             foreach (KeyValuePair<string, string> pair in sourceMap)
             {
                 // Uses Add, which is safe here because the target starts empty and the source keys
                 // are already unique.
-                targeMap.Add(pair.Key, pair.Value);
+                targetMap.Add(pair.Key, pair.Value);
             }
         }
     }

@@ -297,8 +297,8 @@ namespace CommonTools
 
         /// <summary>
         /// Divides 360 degrees evenly among the microphones using integer division. With count 3
-        /// the ranges are "0,120", "120,240" and "240,360". With count 7, coll is 51, so the last
-        /// range ends at 357. A count of 0 adds no ranges.
+        /// the ranges are "0,120", "120,240" and "240,360". With count 7, angleStep is 51, so the
+        /// last range ends at 357. A count of 0 adds no ranges.
         /// </summary>
         public static void initAngleMic(int count = -1)
         {
@@ -309,11 +309,11 @@ namespace CommonTools
             }
 
             // A count of -1 means the count is read from the config.
-            int coll = count == 0 ? 0 : 360 / count;
+            int angleStep = count == 0 ? 0 : 360 / count;
 
             for (int i = 1; i <= count; i++)
             {
-                var angleRange = (i - 1) * coll + "," + (i * coll);
+                var angleRange = (i - 1) * angleStep + "," + (i * angleStep);
                 angleModel.keyValues.AddNoCheck(i + AllKeys.v_angleEngineType, "0");
                 angleModel.keyValues.AddNoCheck(i + AllKeys.v_angleMicName, i + "");
                 angleModel.keyValues.AddNoCheck(i + AllKeys.v_angleMicAngle, angleRange);
@@ -374,15 +374,15 @@ namespace CommonTools
         /// <returns></returns>
         public static string getValueByKey(string key)
         {
-            IEnumerable<string> keyValuse = relations.Where(lists => lists.keyValues.ContainsKey(key)).Select(lists => lists.keyValues[key]);
-            int count = keyValuse.Count();
+            IEnumerable<string> values = relations.Where(lists => lists.keyValues.ContainsKey(key)).Select(lists => lists.keyValues[key]);
+            int count = values.Count();
             if (count > 1)
                 throw new ArgumentOutOfRangeException(key + "存在同名的key,key名称请保持唯一！");
             else if (count == 0)
             {
                 throw new ArgumentOutOfRangeException(key + "未找到该名称的key！");
             }
-            return keyValuse.First();
+            return values.First();
         }
 
         /// <summary>
@@ -451,8 +451,8 @@ namespace CommonTools
 
         public static string getValueBySecKey(string section, string key)
         {
-            bool a = false;
-            return getValueBySecKey(section, key, out a);
+            bool isFound = false;
+            return getValueBySecKey(section, key, out isFound);
         }
         /// <summary>
         /// 写入但是不更新配置文件

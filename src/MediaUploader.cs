@@ -350,8 +350,8 @@ namespace CommonTools
             }
 
             //第二步：压缩文件
-            string soundFileName = string.Empty;
-            string textFileName = string.Empty;
+            string txtEntryName = string.Empty;
+            string jsonEntryName = string.Empty;
             // An existing archive matched by uuid is reopened and extended. Otherwise a new
             // archive is created next to the sound files.
             using (var zipFile = compressAsrFile.isHasOldAsrFile 
@@ -374,7 +374,7 @@ namespace CommonTools
                         {
                             return "";
                         }
-                        soundFileName = zipFile[i].Name;
+                        txtEntryName = zipFile[i].Name;
                         //2  删除旧文件
                         zipFile.Delete(zipFile[i]);                        
                     }
@@ -384,7 +384,7 @@ namespace CommonTools
                         {
                             return "";
                         }
-                        textFileName = zipFile[i].Name;
+                        jsonEntryName = zipFile[i].Name;
                         //2  删除旧文件
                         zipFile.Delete(zipFile[i]);
                     }
@@ -394,10 +394,8 @@ namespace CommonTools
                     zipFile.Add(fi, System.IO.Path.GetFileName(fi));
                 }
                
-               // The entry names are swapped in meaning: soundFileName carries the old .txt name
-               // and textFileName the old .json name.
-               zipFile.Add(this.txtContentPath, string.IsNullOrWhiteSpace(soundFileName)?System.IO.Path.GetFileName(this.txtContentPath) : soundFileName);
-               zipFile.Add(this.jsonContentPath, string.IsNullOrWhiteSpace(textFileName)?System.IO.Path.GetFileName(this.jsonContentPath) : textFileName);
+               zipFile.Add(this.txtContentPath, string.IsNullOrWhiteSpace(txtEntryName)?System.IO.Path.GetFileName(this.txtContentPath) : txtEntryName);
+               zipFile.Add(this.jsonContentPath, string.IsNullOrWhiteSpace(jsonEntryName)?System.IO.Path.GetFileName(this.jsonContentPath) : jsonEntryName);
 
                 zipFile.CommitUpdate();
                 zipFile.Close();

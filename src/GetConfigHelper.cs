@@ -223,7 +223,7 @@ namespace CommonTools
 			string flag = IniRelations.getValueBySecKey(AllSections.angleMic_v, AllKeys.v_angleMicOpen);
 			// Only the text "1" (surrounding whitespace ignored) counts as open. A null value from
 			// the lookup would throw here rather than read as closed.
-			return flag.Trim() == "1";
+			return flag.Trim() == InicofigHelper.AngleMicOpen;
 		}
 
 		/// <summary>
@@ -475,10 +475,10 @@ namespace CommonTools
 			if (string.IsNullOrEmpty(ipPort))
 			{
 				//没有配置讯飞自学习地址
-				ipPort = GetUpdateIpWithOutPort() + ":8080";
+				ipPort = GetUpdateIpWithOutPort() + ConstStrings.nlpPort;
 				IniRelations.writeValueBySecKey(AllSections.selfLearn_q, AllKeys.q_ServerIp, ipPort);
 			}
-			string serverAdress = "http://" + ipPort + "/api/ner";
+			string serverAdress = ConstStrings.UrlHead + ipPort + ConstStrings.nlpParam;
 			return serverAdress;
 		}
 
@@ -591,7 +591,7 @@ namespace CommonTools
 			// endpoint appended.
 			if (string.IsNullOrEmpty(url))
 			{
-				url = ConstStrings.getClientUrl() + "getAllConfig";
+				url = ConstStrings.getClientUrl() + ConstStrings.httpRoute;
 			}
 
 			List<ServerConfigModel> result = new List<ServerConfigModel>();

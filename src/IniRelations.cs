@@ -109,13 +109,13 @@ namespace CommonTools
                                                                         new KeyValuePair<string, string>(AllKeys.b_description_Client, "无效词以英文逗号隔开,禁止换行，单独一个$符表示不设置无效词,空无效词表示恢复默认")));
             #endregion
             #region ASIO模式
-            relations.Add(new IniModels(AllSections.AsioMode_k, new KeyValuePair<string, string>(AllKeys.k_asioOpen, "0"),
+            relations.Add(new IniModels(AllSections.AsioMode_k, new KeyValuePair<string, string>(AllKeys.k_asioOpen, InicofigHelper.AsioClose),
                                                                new KeyValuePair<string, string>(AllKeys.k_asioMicCount, "8"),
                                                                new KeyValuePair<string, string>(AllKeys.k_openIndex, "")));
             #endregion
 
             #region 合议庭模式
-            relations.Add(new IniModels(AllSections.committee_l, new KeyValuePair<string, string>(AllKeys.l_committeeRemote, "0"),
+            relations.Add(new IniModels(AllSections.committee_l, new KeyValuePair<string, string>(AllKeys.l_committeeRemote, InicofigHelper.committeeRemoteClose),
                                                                new KeyValuePair<string, string>(AllKeys.l_committeeServerIp, "127.0.0.1")));
             #endregion
             #region 字幕设置
@@ -124,7 +124,7 @@ namespace CommonTools
             relations.Add(new IniModels(AllSections.subtitles_m, InicofigHelper.subConfigPath,
                                                                new KeyValuePair<string, string>(AllKeys.m_subHight, "26"),
                                                                new KeyValuePair<string, string>(AllKeys.m_subWidth, "55"),
-                                                               new KeyValuePair<string, string>(AllKeys.m_subShowWay, "3"),
+                                                               new KeyValuePair<string, string>(AllKeys.m_subShowWay, InicofigHelper.FullScreenModel),
                                                                new KeyValuePair<string, string>(AllKeys.m_subWordNum, "28"),
                                                                new KeyValuePair<string, string>(AllKeys.m_subWordSize, "47"),
                                                                new KeyValuePair<string, string>(AllKeys.m_subWordColor, "White"),
@@ -191,7 +191,7 @@ namespace CommonTools
             #endregion
 
             #region 多方位麦克风 0 开关 2 麦克风个数
-            relations.Add(new IniModels(AllSections.angleMic_v, new KeyValuePair<string, string>(AllKeys.v_angleMicOpen, "0"), new KeyValuePair<string, string>(AllKeys.v_angleMicCount, "2"))); 
+            relations.Add(new IniModels(AllSections.angleMic_v, new KeyValuePair<string, string>(AllKeys.v_angleMicOpen, InicofigHelper.AngleMicClose), new KeyValuePair<string, string>(AllKeys.v_angleMicCount, "2"))); 
             #endregion
 
             #region 设备类型
@@ -354,7 +354,7 @@ namespace CommonTools
                                                                   new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.rightTrackName, "右单声道角色" + (i++)),
                                                                   new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.leftTrackEngineType, "0"),
                                                                   new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.rightTrackEngineType, "0"),
-                                                                  new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.microphoneMinVolume, "50")));
+                                                                  new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.microphoneMinVolume, InicofigHelper.VolumeDefult)));
 
             }
         }

@@ -202,7 +202,7 @@ namespace CommonTools
 		/// <returns></returns>
 		public static string GetFuzzyTotalSwitch()
 		{
-			return IniRelations.getValueBySecKey(AllSections.fuzzy_p, AllKeys.p_totalSwitch); ;
+			return IniRelations.getValueBySecKey(AllSections.fuzzy_p, AllKeys.p_totalSwitch);
 		}
 
 		/// <summary>
@@ -243,8 +243,7 @@ namespace CommonTools
 		/// <returns></returns>
 		public static string GetAngleMicAngle(int index)
 		{
-			string flag = IniRelations.getValueBySecKey(AllSections.angleMic_v, index + AllKeys.v_angleMicAngle);
-			return flag;
+			return IniRelations.getValueBySecKey(AllSections.angleMic_v, index + AllKeys.v_angleMicAngle);
 		}
 
 		/// <summary>
@@ -254,8 +253,7 @@ namespace CommonTools
 		/// <returns></returns>
 		public static string GetAngleMicName(int index)
 		{
-			string flag = IniRelations.getValueBySecKey(AllSections.angleMic_v, index + AllKeys.v_angleMicName);
-			return flag;
+			return IniRelations.getValueBySecKey(AllSections.angleMic_v, index + AllKeys.v_angleMicName);
 		}
 
 		/// <summary>
@@ -478,8 +476,7 @@ namespace CommonTools
 				ipPort = GetUpdateIpWithOutPort() + ConstStrings.nlpPort;
 				IniRelations.writeValueBySecKey(AllSections.selfLearn_q, AllKeys.q_ServerIp, ipPort);
 			}
-			string serverAdress = ConstStrings.UrlHead + ipPort + ConstStrings.nlpParam;
-			return serverAdress;
+			return ConstStrings.UrlHead + ipPort + ConstStrings.nlpParam;
 		}
 
 		private static string GetUpdateIpWithOutPort()
@@ -556,8 +553,7 @@ namespace CommonTools
 
 		public static string GetRemoteServiceType()
 		{
-			string clientType = InicofigHelper.ReadIniKeys("ASR服务设置", "客户端种类", InicofigHelper.remoteServer);
-			return clientType;
+			return InicofigHelper.ReadIniKeys("ASR服务设置", "客户端种类", InicofigHelper.remoteServer);
 		}
 
 		public static bool SwitchRemote()

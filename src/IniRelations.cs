@@ -349,12 +349,12 @@ namespace CommonTools
                 {
                     relations.Remove(secMod);
                 }
-                relations.Add(new IniModels(item.ToString(), new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.soundTrack, choose),
-                                                                  new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.leftTrackName, "左声道角色" + (i++)),
-                                                                  new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.rightTrackName, "右单声道角色" + (i++)),
-                                                                  new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.leftTrackEngineType, "0"),
-                                                                  new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.rightTrackEngineType, "0"),
-                                                                  new System.Collections.Generic.KeyValuePair<string, string>(AllKeys.microphoneMinVolume, InicofigHelper.VolumeDefult)));
+                relations.Add(new IniModels(item.ToString(), new KeyValuePair<string, string>(AllKeys.soundTrack, choose),
+                                                                  new KeyValuePair<string, string>(AllKeys.leftTrackName, "左声道角色" + (i++)),
+                                                                  new KeyValuePair<string, string>(AllKeys.rightTrackName, "右单声道角色" + (i++)),
+                                                                  new KeyValuePair<string, string>(AllKeys.leftTrackEngineType, "0"),
+                                                                  new KeyValuePair<string, string>(AllKeys.rightTrackEngineType, "0"),
+                                                                  new KeyValuePair<string, string>(AllKeys.microphoneMinVolume, InicofigHelper.VolumeDefult)));
 
             }
         }
@@ -364,8 +364,7 @@ namespace CommonTools
         /// </summary>
         public static IniModels getIniModelBySec(string sec)
         {
-            var first = relations.First(a => a.section == sec);
-            return first;
+            return relations.First(a => a.section == sec);
         }
         /// <summary>
         /// 通过键得到值
@@ -502,8 +501,7 @@ namespace CommonTools
             {
                 throw new ArgumentOutOfRangeException("为找到该名称的key！");
             }
-            var value2 = relatives.First();
-            writeValueBySecKey(value2.section, key, value);
+            writeValueBySecKey(relatives.First().section, key, value);
         }
 
         /// <summary>

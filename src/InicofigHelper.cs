@@ -261,10 +261,10 @@ namespace CommonTools
             MAX_BUFFER, path);
             if ((bytesReturned != MAX_BUFFER - 2) && (bytesReturned != 0))
             {
-                string local = Marshal.PtrToStringAuto(pReturnedString, (int)bytesReturned).ToString();
+                string local = Marshal.PtrToStringAuto(pReturnedString, (int)bytesReturned);
                 // Each entry is a whole "key=value" line, because the section text is a run of
                 // null-terminated lines. RemoveEmptyEntries drops the final double null.
-                item = (local.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries));
+                item = local.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
             }
 
             Marshal.FreeCoTaskMem(pReturnedString);  //释放内存  
@@ -324,7 +324,7 @@ namespace CommonTools
             }
              catch (Exception e)
             {
-                Log.Error(new string[] { e.ToString() });
+                Log.Error(e.ToString());
             }
             WritePrivateProfileString(section, key, value, path);
         }
@@ -340,7 +340,7 @@ namespace CommonTools
             // waveInGetDevCaps is not checked, so a failed call yields the name field of a freshly
             // constructed struct.
             WAVEINCAPS soundDeviceCapabilities = new WAVEINCAPS();
-            waveInGetDevCaps(MicIndex, ref soundDeviceCapabilities, System.Runtime.InteropServices.Marshal.SizeOf(soundDeviceCapabilities));
+            waveInGetDevCaps(MicIndex, ref soundDeviceCapabilities, Marshal.SizeOf(soundDeviceCapabilities));
             return soundDeviceCapabilities.szPname;
         }
 
@@ -361,7 +361,7 @@ namespace CommonTools
                 File.Create(path).Close();
             }
             }catch (Exception ee) {
-                Log.Error(new string[] { ee.ToString() });
+                Log.Error(ee.ToString());
             }
         }
 
@@ -377,7 +377,7 @@ namespace CommonTools
             }
 
              }catch (Exception ee) {
-                Log.Error(new string[] { ee.ToString() });
+                Log.Error(ee.ToString());
             }
         }
 
@@ -400,7 +400,7 @@ namespace CommonTools
             }
             catch (Exception e)
             {
-                Log.Error(new string[] { e.ToString() });
+                Log.Error(e.ToString());
             }
         }
 
@@ -419,8 +419,7 @@ namespace CommonTools
             // file does not exist.
             if (File.Exists(path))
             {
-                StreamReader sr = new StreamReader(path, Encoding.UTF8);          
-                return sr;
+                return new StreamReader(path, Encoding.UTF8);
             }
             return null;
         }
@@ -452,7 +451,7 @@ namespace CommonTools
             }
              catch (Exception e)
             {
-                Log.Error(new string[] { e.ToString() });
+                Log.Error(e.ToString());
             }
         }
     }

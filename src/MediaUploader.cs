@@ -201,7 +201,7 @@ namespace CommonTools
             // With 10 seconds, a text file created at 10:00:00 picks up sound files created from
             // 09:59:50 to 10:00:10 inclusive.
             DateTime createTime = new FileInfo(this.txtContentPath).CreationTime;
-            DateTime beforeTime = createTime.AddSeconds(-10); ;
+            DateTime beforeTime = createTime.AddSeconds(-10);
             DateTime afterTime = createTime.AddSeconds(10);
 
             foreach (FileInfo fi in di.GetFiles())
@@ -276,9 +276,9 @@ namespace CommonTools
                 try
                 {
                     int readyCount=0;
-                    foreach(object soundFile in  compressAsrFile.SoundFiles)
+                    foreach(string soundFile in  compressAsrFile.SoundFiles)
                     {
-                        using (FileStream fs = new FileStream(soundFile.ToString(), FileMode.Open, FileAccess.ReadWrite))
+                        using (FileStream fs = new FileStream(soundFile, FileMode.Open, FileAccess.ReadWrite))
                         {
                             if (fs.CanRead && fs.CanWrite)
                             {
@@ -335,7 +335,7 @@ namespace CommonTools
                 {
                     compressedFileName += MediaUploader.otherFileExtention;
                 }              
-                compressedFilePath = System.IO.Path.Combine(path, compressedFileName);
+                compressedFilePath = Path.Combine(path, compressedFileName);
             }
 
             //第一步：等待文件unlock;
@@ -391,11 +391,11 @@ namespace CommonTools
                 }
                 foreach (string fi in compressAsrFile.SoundFiles)
                 {
-                    zipFile.Add(fi, System.IO.Path.GetFileName(fi));
+                    zipFile.Add(fi, Path.GetFileName(fi));
                 }
                
-               zipFile.Add(this.txtContentPath, string.IsNullOrWhiteSpace(txtEntryName)?System.IO.Path.GetFileName(this.txtContentPath) : txtEntryName);
-               zipFile.Add(this.jsonContentPath, string.IsNullOrWhiteSpace(jsonEntryName)?System.IO.Path.GetFileName(this.jsonContentPath) : jsonEntryName);
+               zipFile.Add(this.txtContentPath, string.IsNullOrWhiteSpace(txtEntryName)?Path.GetFileName(this.txtContentPath) : txtEntryName);
+               zipFile.Add(this.jsonContentPath, string.IsNullOrWhiteSpace(jsonEntryName)?Path.GetFileName(this.jsonContentPath) : jsonEntryName);
 
                 zipFile.CommitUpdate();
                 zipFile.Close();
@@ -406,9 +406,9 @@ namespace CommonTools
             File.Delete(this.txtContentPath);
             if(CurrentStartBy!=ClientType.AddIn)
             {
-                foreach (object soundfile in compressAsrFile.SoundFiles)
+                foreach (string soundfile in compressAsrFile.SoundFiles)
                 {
-                    File.Delete(soundfile.ToString());
+                    File.Delete(soundfile);
                 }
             }
             return compressedFilePath;
@@ -540,7 +540,7 @@ namespace CommonTools
                 string file = "\"" + compressedFile + "\"";
                 cmdPara = cmdPara + " -zipfile=" + file;                 
 
-                string uploadExe = System.AppDomain.CurrentDomain.BaseDirectory + "AsrService\\upload.exe";
+                string uploadExe = AppDomain.CurrentDomain.BaseDirectory + "AsrService\\upload.exe";
                 Log4.Log.Info(string.Format("Upload exe: {0}",uploadExe));
                 Log4.Log.Info(string.Format("Upload command: {0}", cmdPara));
                 ProcessStartInfo info = new ProcessStartInfo();

@@ -421,12 +421,10 @@ namespace CommonTools
         public int deleteSounds()
         {
             int deleteCount = 0;
+            if(string.IsNullOrWhiteSpace(soundPath))
             {
-                if(string.IsNullOrWhiteSpace(soundPath))
-                {
-                    return deleteCount;
-                }
-            }          
+                return deleteCount;
+            }
             DirectoryInfo di = new DirectoryInfo(this.soundPath);
             foreach (FileInfo fi in di.GetFiles())
             {
